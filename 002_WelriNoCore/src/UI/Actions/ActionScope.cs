@@ -1,0 +1,12 @@
+namespace WelriNo.Core.UI.Actions
+{
+    /// <summary>
+    /// Levels at which an action applies.
+    /// </summary>
+    public enum ActionScope
+    {
+        Portal,
+        Page,
+        Module
+    }
+}

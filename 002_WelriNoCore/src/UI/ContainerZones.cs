@@ -1,0 +1,12 @@
+namespace WelriNo.Core.UI
+{
+    /// <summary>
+    /// The three zones a container places modules in.
+    /// </summary>
+    public enum ContainerZones
+    {
+        LeftZone,
+        CenterZone,
+        RightZone
+    }
+}

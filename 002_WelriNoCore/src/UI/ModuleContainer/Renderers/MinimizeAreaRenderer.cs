@@ -1,0 +1,9 @@
+namespace WelriNo.Core.UI.ModuleContainer.Renderers
+{
+    /// <summary>
+    /// Empty; nothing draws the minimize area yet.
+    /// </summary>
+    class MinimizeAreaRenderer
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace WelriNo.Core.UI
+{
+    /// <summary>
+    /// Scopes a module verb can belong to.
+    /// </summary>
+    public enum ModuleVerbType
+    {
+        Zone,
+        Page,
+        Global
+    }
+}
