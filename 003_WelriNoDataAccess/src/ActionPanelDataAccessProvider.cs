@@ -1,3 +1,5 @@
+using System;
+using System.Data;
 using WelriNo.DataUtils;
 
 namespace WelriNo.DataAccess
@@ -9,5 +11,8 @@ namespace WelriNo.DataAccess
 	public abstract class ActionPanelDataAccessProvider : DataAccessProviderBase
 	{
 		protected ActionPanelDataAccessProvider() {}
+
+		public abstract IDataReader GetActionPanelsByScope(string scope, string portalName);
+		public abstract IDataReader GetActionPanel(Guid actionID, string portalName);
 	}
 }

@@ -1,3 +1,4 @@
+using System.Data;
 using WelriNo.DataUtils;
 
 namespace WelriNo.DataAccess
@@ -9,5 +10,10 @@ namespace WelriNo.DataAccess
 	public abstract class ContainerDefinitionDataAccessProvider : DataAccessProviderBase
 	{
 		protected ContainerDefinitionDataAccessProvider() {}
+
+		public abstract IDataReader GetContainerDefinitions();
+		public abstract IDataReader GetContainerDefinition(string name);
+		public abstract IDataReader GetContainerDefinitionBySkinName(string skinName);
+		public abstract IDataReader GetContainerDefinitionByPageID(int pageID);
 	}
 }

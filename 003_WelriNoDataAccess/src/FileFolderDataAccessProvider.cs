@@ -1,3 +1,4 @@
+using System.Data;
 using WelriNo.DataUtils;
 
 namespace WelriNo.DataAccess
@@ -9,5 +10,7 @@ namespace WelriNo.DataAccess
 	public abstract class FileFolderDataAccessProvider : DataAccessProviderBase
 	{
 		protected FileFolderDataAccessProvider() {}
+
+		public abstract IDataReader GetFoldersByPortalName(string portalName);
 	}
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Data;
 using WelriNo.DataUtils;
 
 namespace WelriNo.DataAccess
@@ -9,5 +11,11 @@ namespace WelriNo.DataAccess
 	public abstract class FileResourceDataAccessProvider : DataAccessProviderBase
 	{
 		protected FileResourceDataAccessProvider() {}
+
+		public abstract byte[] GetResourceBytes(Guid resourceID);
+		public abstract IDataReader GetFileResources(string portalName);
+		public abstract IDataReader GetFileResource(Guid resourceID);
+		public abstract IDataReader GetFileResourcesByFolderID(Guid folderID);
+		public abstract void AddFileResource(string filename, string mimeType, byte[] bytes, Guid? securityToken, string portalName);
 	}
 }

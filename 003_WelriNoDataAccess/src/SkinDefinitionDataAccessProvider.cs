@@ -1,3 +1,4 @@
+using System.Data;
 using WelriNo.DataUtils;
 
 namespace WelriNo.DataAccess
@@ -9,5 +10,10 @@ namespace WelriNo.DataAccess
 	public abstract class SkinDefinitionDataAccessProvider : DataAccessProviderBase
 	{
 		protected SkinDefinitionDataAccessProvider() {}
+
+		public abstract IDataReader GetSkinDefinitions(string portalName);
+		public abstract IDataReader GetSkinDefinition(string skinName);
+		public abstract IDataReader GetSkinDefinitionByPortalName(string portalName);
+		public abstract IDataReader GetSkinDefinitionByPageID(int pageID);
 	}
 }

@@ -6,6 +6,7 @@ using WelriNo.Core.Security;
 using System.Web.Security;
 using WelriNo.Core.Utils;
 using WelriNo.Core.UI.Actions;
+using Action = WelriNo.Core.UI.Actions.Action;
 using System.Collections.Generic;
 using System.Web.UI.WebControls.WebParts;
 

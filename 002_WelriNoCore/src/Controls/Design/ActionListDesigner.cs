@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Collections;
 using WelriNo.Core.UI.Actions;
 using System.Collections.Generic;
+using DataBinding = System.Web.UI.DataBinding;
 
 namespace WelriNo.Core.Controls.Design
 {

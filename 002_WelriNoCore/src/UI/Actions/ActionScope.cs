@@ -7,6 +7,7 @@ namespace WelriNo.Core.UI.Actions
     {
         Portal,
         Page,
-        Module
+        Module,
+        Root
     }
 }

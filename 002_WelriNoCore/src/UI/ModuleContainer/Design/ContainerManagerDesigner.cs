@@ -1,6 +1,5 @@
 using System;
 using System.Web.UI.WebControls;
-using WelriNo.Core.UI.Design;
 using System.Web.UI.Design;
 using System.Web.UI;
 using System.ComponentModel;

@@ -8,6 +8,14 @@ namespace WelriNo.Core.UI.ModuleContainer.Renderers
     public class RenderDataEventArgs : EventArgs
     {
         private RenderData _data;
+
+        public RenderDataEventArgs() { }
+
+        public RenderDataEventArgs(RenderData data)
+        {
+            _data = data;
+        }
+
         public RenderData Data
         {
             get

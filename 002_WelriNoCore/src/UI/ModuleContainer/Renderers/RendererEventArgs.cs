@@ -1,9 +1,11 @@
+using System;
+
 namespace WelriNo.Core.UI.ModuleContainer.Renderers
 {
     /// <summary>
     /// Carries the renderer involved in a render event; it may be null.
     /// </summary>
-    public class RendererEventArgs
+    public class RendererEventArgs : EventArgs
     {
         #region Fields
         private IContainerRenderer _renderer = null;
@@ -24,6 +26,13 @@ namespace WelriNo.Core.UI.ModuleContainer.Renderers
             get { return _renderer; }
             set { _renderer = value; }
         }
+
+        public IContainerRenderer ContainerRenderer
+        {
+            get { return _renderer; }
+        }
+
+        public bool Cancel { get; set; }
         #endregion
     }
 }
