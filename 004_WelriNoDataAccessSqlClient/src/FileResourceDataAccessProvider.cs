@@ -76,7 +76,17 @@ namespace WelriNo.DataAccess.SqlClient
         }
         public override void AddFileResource(string filename, string mimeType, byte[] bytes, Guid? securityToken, string portalName)
         {
+            SqlCommand sqlCommand = new SqlCommand();
+            sqlCommand.Connection = CreateConnection<SqlConnection>();
+            sqlCommand.CommandText = "dbo.[csp_FileResources_Insert]";
+            sqlCommand.CommandType = CommandType.StoredProcedure;
+            sqlCommand.Parameters.AddWithValue("@p_filename", filename);
+            sqlCommand.Parameters.AddWithValue("@p_mimeType", mimeType);
+            sqlCommand.Parameters.Add("@p_bytes", SqlDbType.Image).Value = bytes;
+            sqlCommand.Parameters.AddWithValue("@p_securityToken", SqlDBUtils.ConvertNullToDBNull(securityToken));
+            sqlCommand.Parameters.AddWithValue("@p_portalName", portalName);
 
+            SqlDBUtils.ExecuteCommand(sqlCommand);
         }
     }
 }

@@ -119,9 +119,10 @@ namespace WelriNo.Process
 			return fileResource;
 		}
 
-		public static void AddFileResource(FileResource resource, string portalName)
+		public static void AddFileResource(FileResource resource, byte[] bytes, string portalName)
 		{
 			FileResourceDataAccessProvider provider = DataAccessFactory.CreateProvider<FileResourceDataAccessProvider>();
+			provider.AddFileResource(resource.Filename, resource.MimeType, bytes, resource.SecurityToken, portalName);
 		}
 
 		/// <summary>

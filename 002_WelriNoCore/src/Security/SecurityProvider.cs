@@ -55,7 +55,18 @@ namespace WelriNo.Core.Security
 
         public override void SetToken(SecurityToken token)
         {
+            SqlCommand command = new SqlCommand();
 
+            command.CommandText = "DELETE FROM SECURITYTOKENS WHERE tok_SecurityToken = @id; INSERT INTO SECURITYTOKENS (tok_SecurityToken, tok_SecuritySettings) VALUES (@id, @settings)";
+            command.Parameters.AddWithValue("@id", token.TokenID);
+            command.Parameters.AddWithValue("@settings", CreateBlobFromToken(token));
+            command.Connection = CreateConnection();
+
+            using (command.Connection)
+            {
+                command.Connection.Open();
+                command.ExecuteNonQuery();
+            }
         }
 
         private Byte[] CreateBlobFromToken(SecurityToken token)

@@ -66,11 +66,14 @@ namespace WelriNo.Modules.AnnouncementsModule.DataAccess.SqlClient
             SqlDBUtils.ExecuteCommand(command);
         }
 
-        /// <summary>
-        /// Empty: calling it deletes nothing.
-        /// </summary>
         public override void ClearAnnouncements(string moduleID)
         {
+            SqlCommand command = new SqlCommand("csp_Announcements_DeleteByModuleID");
+            command.CommandType = CommandType.StoredProcedure;
+            command.Connection = CreateConnection();
+
+            command.Parameters.AddWithValue("@p_moduleID", moduleID);
+            SqlDBUtils.ExecuteCommand(command);
         }
 
         #endregion
