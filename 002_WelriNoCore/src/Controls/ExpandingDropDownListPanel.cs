@@ -27,8 +27,23 @@ namespace WelriNo.Core.Controls
             {
                 this.EnsureChildControls();
                 //the last listcount might not actually have a selection
-                return null;
+                List<string> values = new List<string>();
+                foreach (DropDownList list in Controls)
+                {
+                    if (list.SelectedIndex >= 0)
+                    {
+                        values.Add(list.SelectedValue);
+                    }
+                }
+                return values.ToArray();
             }
+        }
+
+        protected override void OnInit(EventArgs e)
+        {
+            // The list count is kept in control state, which is saved and loaded only once registered.
+            this.Page.RegisterRequiresControlState(this);
+            base.OnInit(e);
         }
 
         /// <summary>

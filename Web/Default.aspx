@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="WelriNo.Core.UI.PortalPage" %>
