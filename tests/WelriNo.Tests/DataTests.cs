@@ -13,7 +13,7 @@ using Xunit;
 namespace WelriNo.Tests
 {
 	// Against the demo database through the SQL Server stand-in, as the README's start command runs it.
-	public class DataTests
+	public class DataTests : PortalTest
 	{
 		[Fact]
 		public void PortalLoadsWithSkinAndPageTreeByNameOrPage()

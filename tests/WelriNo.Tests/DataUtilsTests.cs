@@ -7,7 +7,7 @@ using Xunit;
 
 namespace WelriNo.Tests
 {
-	public class DataUtilsTests
+	public class DataUtilsTests : PortalTest
 	{
 		[Fact]
 		public void ObjectFactoryFillsAPageThroughTheProvidersMap()

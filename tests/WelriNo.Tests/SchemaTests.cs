@@ -6,7 +6,7 @@ using Xunit;
 
 namespace WelriNo.Tests
 {
-	public class SchemaTests
+	public class SchemaTests : PortalTest
 	{
 		static Page NewPage(int id, int? parentID)
 		{
