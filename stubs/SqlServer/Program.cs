@@ -16,6 +16,8 @@ Console.WriteLine("SQL Server stand-in listening on " + listener.LocalEndpoint);
 while (true)
 {
 	var client = listener.AcceptTcpClient();
+	// Replies go out in several writes; without this each waits for the client's delayed acknowledgement.
+	client.NoDelay = true;
 	new Thread(() => new TdsSession(client, mariaDb).Run()) { IsBackground = true }.Start();
 }
 

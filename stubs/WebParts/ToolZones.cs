@@ -286,7 +286,8 @@ namespace System.Web.UI.WebControls.WebParts
 			WebPartManager.EndWebPartEditing();
 		}
 
-		/// <summary>Remakes the editor parts when the selected part changed during this request, then syncs them.</summary>
+		/// <summary>Remakes the editor parts when the selected part changed during this request, then syncs them.
+		/// A minimized part's controls are hidden, so that they expect no posted values they are not rendered for.</summary>
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);
@@ -300,6 +301,7 @@ namespace System.Web.UI.WebControls.WebParts
 				foreach (EditorPart part in EditorParts)
 				{
 					part.SyncChanges();
+					part.Visible = part.ChromeState != PartChromeState.Minimized;
 				}
 			}
 		}

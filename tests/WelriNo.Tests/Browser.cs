@@ -73,6 +73,19 @@ namespace WelriNo.Tests
 			return PostBack(m.Groups[1].Value, m.Groups[2].Value);
 		}
 
+		/// <summary>Runs a module verb from its container's popup menu, the way its link posts back.</summary>
+		public string Verb(string text)
+		{
+			foreach (Match menu in Regex.Matches(Html, "var Popup\\w+ = '(.*?)';"))
+			{
+				string links = HttpUtility.HtmlDecode(Regex.Unescape(menu.Groups[1].Value));
+				Match m = Regex.Match(links, "__doPostBack\\('([^']+)','([^']*)'\\)\"[^>]*>" + Regex.Escape(text) + "<");
+				if (m.Success)
+					return PostBack(m.Groups[1].Value, m.Groups[2].Value);
+			}
+			throw new InvalidOperationException("no verb " + text);
+		}
+
 		public string LogIn(string user, string password)
 		{
 			Get("/");

@@ -391,7 +391,7 @@ namespace WelriNo.Core.UI.ModuleContainer
 
 				int zoneIndex = Int32.Parse(actionData2, CultureInfo.InvariantCulture);
 
-				WebPart part = parts[partID];
+				WebPart part = WebPartManager.WebParts[partID];
 				if ((part != null) && !part.IsClosed)
 				{
 					// Inside the same zone, removing the part shifts later slots up by one.
