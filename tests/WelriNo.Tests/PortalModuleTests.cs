@@ -94,6 +94,11 @@ namespace WelriNo.Tests
 
 			host.PostBackOf("Edit this page");
 			Assert.Contains("return ConfirmDelete();", Regex.Unescape(host.Html));
+			string scripts = "";
+			foreach (Match src in Regex.Matches(host.Html, "<script src=\"(/WebResource.axd[^\"]+)\""))
+				scripts += new Browser().Get(System.Web.HttpUtility.HtmlDecode(src.Groups[1].Value));
+			Assert.Contains("function ConfirmDelete()", scripts);
+			Assert.Contains("function showmenu(e, html)", scripts);
 			host.Verb("Delete");
 			Assert.DoesNotContain("WebPart_", new Browser().Get(PathOf(page)));
 		}
