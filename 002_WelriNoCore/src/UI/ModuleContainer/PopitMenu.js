@@ -21,7 +21,7 @@ function showmenu(e, html) {
 	var menu = popitmenuElement();
 	menu.innerHTML = html;
 	menu.style.left = e.pageX + "px";
-	menu.style.top = e.pageY + "px";
+	menu.style.top = (e.pageY + 8) + "px";
 	menu.style.visibility = "visible";
 	return false;
 }
