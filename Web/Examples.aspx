@@ -24,7 +24,7 @@
 		<welrino:ImageList id="images" runat="server" FolderID="20000000-0000-0000-0000-000000000002" />
 		<welrino:ExpandingDropDownListPanel id="lists" runat="server" />
 		<asp:Label id="selected" runat="server" />
-		<asp:Button id="submit" runat="server" Text="Submit" />
+		<asp:Button id="submitButton" runat="server" Text="Submit" />
 	</form>
 </body>
 </html>

@@ -65,6 +65,19 @@ namespace WelriNo.Tests
 			return Post("__EVENTTARGET", target, "__EVENTARGUMENT", argument);
 		}
 
+		/// <summary>What WebForm_DoCallback sends and gets: the page stays, with the event validation the answer brings.</summary>
+		public string Callback(string target, string argument)
+		{
+			string page = Html, url = Url, answer = Post("__CALLBACKID", target, "__CALLBACKPARAM", argument);
+			Match validation = Regex.Match(answer, "^(\\d+)\\|");
+			int length = validation.Success ? int.Parse(validation.Groups[1].Value) : 0;
+			if (length > 0)
+				page = Regex.Replace(page, "(name=\"__EVENTVALIDATION\"[^>]*? value=\")[^\"]*", "${1}" + answer.Substring(validation.Length, length));
+			Html = page;
+			Url = url;
+			return answer.Substring(validation.Length + length);
+		}
+
 		/// <summary>Finds the postback a link or button of the page makes, by the text it shows.</summary>
 		public string PostBackOf(string text)
 		{

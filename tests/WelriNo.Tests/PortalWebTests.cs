@@ -123,10 +123,12 @@ namespace WelriNo.Tests
 			Assert.Contains("<span id=\"letter\">C</span>", browser.PostBack("alphabet", "C"));
 			Assert.Contains("FileResource.res?resID={10000000-0000-0000-0000-000000000005}",
 				browser.Post("__CALLBACKID", "images", "__CALLBACKPARAM", "10000000-0000-0000-0000-000000000005"));
-			browser.Get("/Examples.aspx");
-			Assert.Contains("lists_expandoList1", browser.Post("__CALLBACKID", "lists", "__CALLBACKPARAM", "0"));
-			browser.Get("/Examples.aspx");
-			Assert.Contains("<span id=\"selected\">blah</span>", browser.Post("lists$expandoList0", "blah", "submit", "Submit"));
+			Assert.Contains("function ReceiveServerData(rvalue, context)", browser.Get("/Examples.aspx"));
+			Assert.Contains("lists_expandoList1", browser.Callback("lists", "0"));
+			// The page's control state still counts one list when the second one's change calls back.
+			Assert.Contains("lists_expandoList2", browser.Callback("lists", "1"));
+			Assert.Contains("<span id=\"selected\">blah,blah</span>", browser.Post("lists$expandoList0", "blah", "lists$expandoList1", "blah",
+				"lists$expandoList2", "blah", "submitButton", "Submit"));
 		}
 	}
 }

@@ -28,8 +28,9 @@ namespace WelriNo.Core.Controls
                 this.EnsureChildControls();
                 //the last listcount might not actually have a selection
                 List<string> values = new List<string>();
-                foreach (DropDownList list in Controls)
+                for (int t_index = 0; t_index < Controls.Count - 1; t_index++)
                 {
+                    DropDownList list = (DropDownList)Controls[t_index];
                     if (list.SelectedIndex >= 0)
                     {
                         values.Add(list.SelectedValue);
@@ -57,7 +58,10 @@ namespace WelriNo.Core.Controls
                 this.Page.ClientScript.GetCallbackEventReference(this, "arg", "ReceiveServerData", "context");
 
             //create the callback function
-            string t_callbackScript = "function CallServer(arg, context) {" + t_callbackRef + "; }";
+            string t_callbackScript = "function CallServer(arg, context) {" + t_callbackRef + "; }"
+                // adds the returned list to the panel whose client ID is the context, unless it is shown already
+                + "function ReceiveServerData(rvalue, context) { var t_holder = document.createElement('div'); t_holder.innerHTML = rvalue;"
+                + " var t_list = t_holder.getElementsByTagName('select')[0]; if (!document.getElementById(t_list.id)) document.getElementById(context).appendChild(t_list); }";
             // Registered once per control type under one key, so all instances share a single
             // CallServer function.
             this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "CallServer", t_callbackScript, true);
@@ -90,6 +94,13 @@ namespace WelriNo.Core.Controls
             {
                 Controls.Add(CreateDropDown(t_dropCounter));
             };
+            // the lists that callbacks added are not counted in the control state; the posted form holds them
+            for (; this.Page.Request.Form[this.UniqueID + this.IdSeparator + "expandoList" + _listCount] != null; _listCount++)
+            {
+                DropDownList t_ddl = CreateDropDown(_listCount);
+                Controls.Add(t_ddl);
+                t_ddl.DataBind();
+            };
             ChildControlsCreated = true;
         }
 
@@ -120,7 +131,7 @@ namespace WelriNo.Core.Controls
             t_ddl.AppendDataBoundItems = true;
             // The list index is passed back to the server, where RaiseCallbackEvent parses it as
             // an integer.
-            t_ddl.Attributes.Add("onchange", "CallServer(" + id + ", '" + this.ID + "')");
+            t_ddl.Attributes.Add("onchange", "CallServer(" + id + ", '" + this.ClientID + "')");
             return t_ddl;
         }
 
@@ -133,6 +144,8 @@ namespace WelriNo.Core.Controls
             this.EnsureChildControls();
             // Throws when the argument is not an integer.
             int id = int.Parse(eventArgument);
+            // a callback does not update the control state, so a change in list id shows that id + 1 lists are shown
+            _listCount = Math.Max(_listCount, id + 1);
             //check if it's the last one. we might need to create a new one and return that
             if (id == _listCount - 1)
             {
