@@ -60,8 +60,8 @@ INSERT INTO FileResources (res_ID, res_PrtID, res_FldID, res_Filename, res_Mimet
 ('10000000-0000-0000-0000-000000000002', 1, NULL, 'portal.css', 'text/css', NULL,
 	'body { font-family: Arial, sans-serif; margin: 0; color: #222; }\na { color: #1f5f9f; }\n'),
 ('10000000-0000-0000-0000-000000000003', 1, NULL, 'Demo.css', 'text/css', NULL,
-	'#header { background: #1f5f9f; color: #fff; padding: 8px; }\n.container { border: 1px solid #ccc; margin: 4px; }\n'),
+	'.header { background: #1f5f9f; color: #fff; padding: 8px; }\n.header a { color: #fff; }\n.container { border: 1px solid #ccc; margin: 4px; }\n'),
 ('10000000-0000-0000-0000-000000000004', 1, NULL, 'Alt.css', 'text/css', NULL,
-	'#header { background: #9f5f1f; color: #fff; padding: 8px; }\n.container { border: 1px dashed #999; margin: 4px; }\n'),
+	'.header { background: #9f5f1f; color: #fff; padding: 8px; }\n.header a { color: #fff; }\n.alt-container { border: 1px dashed #999; margin: 4px; }\n'),
 ('10000000-0000-0000-0000-000000000005', 1, '20000000-0000-0000-0000-000000000002', 'dot.gif', 'image/gif', NULL,
 	X'47494638396101000100800000FF9900FFFFFF2C00000000010001000002024401003B');
