@@ -7,6 +7,7 @@ using System.Collections;
 using WelriNo.Core.UI.Actions;
 using System.Collections.Generic;
 using DataBinding = System.Web.UI.DataBinding;
+using Action = WelriNo.Core.UI.Actions.Action;
 
 namespace WelriNo.Core.Controls.Design
 {
@@ -16,9 +17,9 @@ namespace WelriNo.Core.Controls.Design
 	public class ActionListDesigner : ControlDesigner, IDataSourceProvider
 	{
 		/// <summary>
-		/// Holds the generated placeholder verbs from the last call that had no bound data source.
+		/// Holds the generated placeholder actions from the last call that had no bound data source.
 		/// </summary>
-		List<ModuleVerb> _designTimeActionItems = null;
+		List<Action> _designTimeActionItems = null;
 
 		#region IDataSourceProvider Properties
 		/// <summary>
@@ -133,7 +134,7 @@ namespace WelriNo.Core.Controls.Design
 		{
 			ActionList control = (ActionList)ViewControl;
 			// Five placeholder items are generated when no data source is bound.
-			IEnumerable<ModuleVerb> items = GetDesignTimeDataSource(5);
+			IEnumerable<Action> items = GetDesignTimeDataSource(5);
 			string html = null;
 			try
 			{
@@ -205,23 +206,19 @@ namespace WelriNo.Core.Controls.Design
 		/// for rendering at design-time.
 		/// </summary>
 		/// <param name="minimumNrItems">The minimum amount of items to generate in the dummy data store.</param>
-		/// <returns>The design-time action verbs</returns>
-		private IEnumerable<ModuleVerb> GetDesignTimeDataSource(int minimumNrItems)
+		/// <returns>The design-time actions</returns>
+		private IEnumerable<Action> GetDesignTimeDataSource(int minimumNrItems)
 		{
-			// Throws InvalidCastException if the resolved source does not enumerate ModuleVerb
+			// Throws InvalidCastException if the resolved source does not enumerate Action
 			// items.
-			IEnumerable<ModuleVerb> obj2 = (IEnumerable<ModuleVerb>)((IDataSourceProvider)this).GetResolvedSelectedDataSource();
+			IEnumerable<Action> obj2 = (IEnumerable<Action>)((IDataSourceProvider)this).GetResolvedSelectedDataSource();
 			
 			if (obj2 == null)
 			{
-				_designTimeActionItems = new List<ModuleVerb>();
+				_designTimeActionItems = new List<Action>();
 				for (int i = 0; i < minimumNrItems; i++)
 				{
-					// The null client handler is cast to string to pick the client-script
-					// constructor overload.
-					ModuleVerb verb = new ModuleVerb("Verb" + i, (string)null);
-					verb.Text = "Verb " + i;
-					_designTimeActionItems.Add(verb);
+					_designTimeActionItems.Add(new ClientScriptAction(Guid.Empty, "Verb " + i, ActionScope.Page, null));
 				}
 
 				obj2 = _designTimeActionItems;
