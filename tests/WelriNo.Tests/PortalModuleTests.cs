@@ -1,5 +1,6 @@
 extern alias product;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using WelriNo.Process;
@@ -11,15 +12,28 @@ using PersonalizationScope = System.Web.UI.WebControls.WebParts.PersonalizationS
 namespace WelriNo.Tests
 {
 	// The modules, their verbs, editors and action panels through the started portal, each on a page
-	// of its own that the test creates.
-	public class PortalModuleTests : PortalTest
+	// of its own that the test creates and deletes again.
+	public class PortalModuleTests : PortalTest, IDisposable
 	{
 		const string Catalog = "ctl00$ctl00$catalogZone", Editor = "ctl00$ctl00$editorZone", Panel = "ctl00$ctl00$SkinContent$_actionZone";
+		readonly List<int> _pages = new List<int>();
 
-		static Page NewPage()
+		Page NewPage()
 		{
 			Page page = new Page(0, 1, "Test page", true, false, null, Guid.Empty);
-			return PageController.CreatePage(page, PortalController.GetPortalByName("Default"));
+			PageController.CreatePage(page, PortalController.GetPortalByName("Default"));
+			_pages.Add(page.ID);
+			return page;
+		}
+
+		public void Dispose()
+		{
+			foreach (int id in _pages)
+			{
+				Page page = PageController.GetPageByID(id);
+				if (page != null)
+					PageController.DeletePage(page);
+			}
 		}
 
 		static string PathOf(Page page)
