@@ -13,12 +13,13 @@ mysql -u root -e 'USE WelriNo' 2>/dev/null || Database/create.sh
 dotnet build WelriNo.csproj -nologo -v q
 dotnet build stubs/SqlServer -nologo -v q -o $RUN/sqlserver
 pkill -f "$RUN/sqlserver/SqlServer.dll" || true
-pkill -f fastcgi-mono-server4 || true
+[ -f $RUN/fastcgi.pid ] && kill $(cat $RUN/fastcgi.pid) 2>/dev/null || true
 [ -f $RUN/nginx.pid ] && nginx -c $RUN/nginx.conf -s stop || true
 sleep 1
 
 nohup dotnet $RUN/sqlserver/SqlServer.dll > $RUN/sqlserver.log 2>&1 &
 MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$PWD/Web/" /socket=tcp:127.0.0.1:9100 > $RUN/fastcgi.log 2>&1 &
+echo $! > $RUN/fastcgi.pid
 cat > $RUN/nginx.conf <<CONF
 pid $RUN/nginx.pid;
 error_log $RUN/nginx.log;
