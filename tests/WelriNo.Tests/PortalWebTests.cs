@@ -120,7 +120,11 @@ namespace WelriNo.Tests
 		{
 			Browser browser = new Browser();
 			browser.Get("/Examples.aspx");
-			Assert.Contains("<span id=\"letter\">C</span>", browser.PostBack("alphabet", "C"));
+			string html = browser.PostBack("alphabet", "C");
+			Assert.Contains("<span id=\"letter\">C</span>", html);
+			Assert.Contains("<span id=\"alphabet\">", html);
+			// The first list keeps its two items across postbacks.
+			Assert.Equal(2, Regex.Matches(Regex.Match(browser.PostBack("alphabet", "D"), "expandoList0.*?</select>", RegexOptions.Singleline).Value, "<option").Count);
 			Assert.Contains("FileResource.res?resID={10000000-0000-0000-0000-000000000005}",
 				browser.Post("__CALLBACKID", "images", "__CALLBACKPARAM", "10000000-0000-0000-0000-000000000005"));
 			Assert.Contains("function ReceiveServerData(rvalue, context)", browser.Get("/Examples.aspx"));

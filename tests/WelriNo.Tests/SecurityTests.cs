@@ -69,6 +69,15 @@ namespace WelriNo.Tests
 			Membership.Provider.ApplicationName = "Private";
 			Assert.Null(Membership.Provider.GetUser(name, false));
 			Assert.False(Membership.Provider.ValidateUser(name, "password3"));
+
+			// Concurrent requests for two portals: each keeps its own portal's application.
+			SignIn(null);
+			HttpContext defaultRequest = HttpContext.Current;
+			Membership.Provider.ApplicationName = "Default";
+			SignIn(null);
+			Membership.Provider.ApplicationName = "Private";
+			HttpContext.Current = defaultRequest;
+			Assert.True(Membership.Provider.ValidateUser(name, "password3"));
 		}
 
 		[Fact]
@@ -114,6 +123,7 @@ namespace WelriNo.Tests
 			token.Rules.Add(Rule(2, false, null, new[] { "?" }, new[] { "none" }));
 			token.Rules.Add(Rule(3, null, true, new string[0], new[] { role }));
 			token.Rules.Add(Rule(4, false, true, new[] { "blocked" }, new[] { "none" }));
+			token.Rules.Add(Rule(5, true, true, new[] { "owner" }, new string[0]));
 			Security.Provider.SetToken(token);
 			Guid id = token.TokenID.Value;
 
@@ -128,6 +138,9 @@ namespace WelriNo.Tests
 			Assert.True(Security.AllowsWrite(id));
 			SignIn("blocked");
 			Assert.False(Security.AllowsRead(id));
+			Assert.True(Security.AllowsWrite(id));
+			SignIn("owner");
+			Assert.True(Security.AllowsRead(id));
 			Assert.True(Security.AllowsWrite(id));
 
 			Assert.True(Security.AllowsRead((Guid?)null));

@@ -10,7 +10,7 @@ namespace WelriNo.Core.Controls
     /// </summary>
     public class AlphabetList : WebControl, IPostBackEventHandler
     {
-        public override void RenderControl(HtmlTextWriter writer) //use RenderControl to render any item in the control
+        protected override void RenderContents(HtmlTextWriter writer) //render every item inside the control's own tag
         {
 
             // Character codes 65 to 90 are the capital letters A to Z; 91 is excluded.

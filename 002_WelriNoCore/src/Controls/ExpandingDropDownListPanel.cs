@@ -57,14 +57,13 @@ namespace WelriNo.Core.Controls
             string t_callbackRef =
                 this.Page.ClientScript.GetCallbackEventReference(this, "arg", "ReceiveServerData", "context");
 
-            //create the callback function
-            string t_callbackScript = "function CallServer(arg, context) {" + t_callbackRef + "; }"
+            //create the callback function, one for each panel
+            string t_callbackScript = "function CallServer" + this.ClientID + "(arg, context) {" + t_callbackRef + "; }"
                 // adds the returned list to the panel whose client ID is the context, unless it is shown already
                 + "function ReceiveServerData(rvalue, context) { var t_holder = document.createElement('div'); t_holder.innerHTML = rvalue;"
                 + " var t_list = t_holder.getElementsByTagName('select')[0]; if (!document.getElementById(t_list.id)) document.getElementById(context).appendChild(t_list); }";
-            // Registered once per control type under one key, so all instances share a single
-            // CallServer function.
-            this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "CallServer", t_callbackScript, true);
+            // Registered under the panel's own key, so each panel calls back to itself.
+            this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "CallServer" + this.ClientID, t_callbackScript, true);
 
             base.OnLoad(e);
         }
@@ -75,11 +74,14 @@ namespace WelriNo.Core.Controls
         /// <param name="e">An <see cref="T:System.EventArgs"></see> object that contains the event data.</param>
         protected override void OnPreRender(EventArgs e)
         {
-            // Binding runs before render so every list, including ones added by a callback, gets
-            // its items.
+            // Binding runs before the first render; on postback the lists keep their items in view
+            // state, and lists added by a callback are bound when they are created.
             this.EnsureChildControls();
             //perform the data binding
-            this.DataBindChildren();
+            if (!this.Page.IsPostBack)
+            {
+                this.DataBindChildren();
+            }
             base.OnPreRender(e);
         }
 
@@ -131,7 +133,7 @@ namespace WelriNo.Core.Controls
             t_ddl.AppendDataBoundItems = true;
             // The list index is passed back to the server, where RaiseCallbackEvent parses it as
             // an integer.
-            t_ddl.Attributes.Add("onchange", "CallServer(" + id + ", '" + this.ClientID + "')");
+            t_ddl.Attributes.Add("onchange", "CallServer" + this.ClientID + "(" + id + ", '" + this.ClientID + "')");
             return t_ddl;
         }
 

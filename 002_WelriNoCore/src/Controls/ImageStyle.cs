@@ -238,7 +238,7 @@ namespace WelriNo.Core.Controls
                 Unit height = Height;
                 writer.AddAttribute(HtmlTextWriterAttribute.Height, height.ToString(CultureInfo.InvariantCulture));
             };
-            if (SetFields[_imageAlignFieldBitIndex])
+            if (SetFields[_imageAlignFieldBitIndex] && Align != ImageAlign.NotSet)
             {
                 ImageAlign align = Align;
                 // The alignment is written by its enum name.

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Specialized;
+using System.Configuration;
+using System.Web;
 using System.Web.Security;
 using WelriNo.Core.Security;
 
@@ -25,10 +27,24 @@ namespace WelriNo.Core.Providers
             {
                 // Create it
                 MembershipCreateStatus createStatus;
-                _rootMembershipProvider.CreateUser(Security.Security.HostAccountName, "HOST_ACCOUNT_PASSWORD", "host@localhost.com", "question", "answer", true, Guid.NewGuid(), out createStatus);
+                _rootMembershipProvider.CreateUser(Security.Security.HostAccountName, ConfigurationManager.AppSettings["HostAccountPassword"], "host@localhost.com", "question", "answer", true, Guid.NewGuid(), out createStatus);
+                if (createStatus != MembershipCreateStatus.Success)
+                {
+                    throw new MembershipCreateUserException(createStatus);
+                }
             }
         }
         
+        /// <summary>
+        /// Kept for the current request, so that concurrent requests for different portals each
+        /// validate against their own portal's application.
+        /// </summary>
+        public override String ApplicationName
+        {
+            get { return HttpContext.Current != null && HttpContext.Current.Items[this] != null ? (String)HttpContext.Current.Items[this] : base.ApplicationName; }
+            set { if (HttpContext.Current != null) HttpContext.Current.Items[this] = value; else base.ApplicationName = value; }
+        }
+
         public override void Initialize(String name, NameValueCollection config)
         {
             // Set a place to add host use later - after we init it through the base

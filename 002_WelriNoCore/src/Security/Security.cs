@@ -179,13 +179,14 @@ namespace WelriNo.Core.Security
                 SC.SecurityRule rule = rules[i];
 
                 // A rule matches when it names the user, "*" in users or roles, one of the user's
-                // roles, or "?" while the user is anonymous, and it sets AllowRead.
+                // roles (a rule without roles names none), or "?" while the user is anonymous, and
+                // it sets AllowRead.
                 if (rule.AllowRead != null
                     && !((HttpContext.Current.User.Identity.IsAuthenticated == true || rule.UserNames.Contains("?") == false)
                     && rule.UserNames.Contains(HttpContext.Current.User.Identity.Name) == false
                     && rule.RoleNames.Contains("*") == false
                     && rule.UserNames.Contains("*") == false
-                    && IsUserInRoles(rule.RoleNames.ToArray()) == false))
+                    && (rule.RoleNames.Count == 0 || IsUserInRoles(rule.RoleNames.ToArray()) == false)))
                 {
                     result = (bool)rule.AllowRead;
                     break;
@@ -230,7 +231,7 @@ namespace WelriNo.Core.Security
                     && !((HttpContext.Current.User.Identity.IsAuthenticated == true || rule.UserNames.Contains("?") == false)
                     && rule.UserNames.Contains(HttpContext.Current.User.Identity.Name) == false
                     && rule.RoleNames.Contains("*") == false
-                    && IsUserInRoles(rule.RoleNames.ToArray()) == false))
+                    && (rule.RoleNames.Count == 0 || IsUserInRoles(rule.RoleNames.ToArray()) == false)))
                 {
                     result = (bool)rule.AllowWrite;
                     break;

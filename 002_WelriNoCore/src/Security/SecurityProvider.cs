@@ -33,14 +33,18 @@ namespace WelriNo.Core.Security
             command.CommandText = "SELECT * FROM SECURITYTOKENS WHERE tok_SecurityToken = @id";
             command.Parameters.AddWithValue("@id", tokenID);
             command.Connection = CreateConnection();
-            command.Connection.Open();
 
-            using (SqlDataReader reader = command.ExecuteReader(System.Data.CommandBehavior.CloseConnection))
+            using (command.Connection)
             {
-                if (reader.Read())
+                command.Connection.Open();
+
+                using (SqlDataReader reader = command.ExecuteReader(System.Data.CommandBehavior.CloseConnection))
                 {
-                    Byte[] tokenBytes = (Byte[]) reader["tok_SecuritySettings"];
-                    securityToken = CreateTokenFromBlob(tokenBytes);
+                    if (reader.Read())
+                    {
+                        Byte[] tokenBytes = (Byte[]) reader["tok_SecuritySettings"];
+                        securityToken = CreateTokenFromBlob(tokenBytes);
+                    }
                 }
             }
             return securityToken;

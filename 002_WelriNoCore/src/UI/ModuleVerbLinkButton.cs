@@ -41,6 +41,13 @@ namespace WelriNo.Core.UI
             {
                 options = base.GetPostBackOptions();
             }
+
+            if (_validate)
+            {
+                options.PerformValidation = true;
+                // Uses the same validation group that the zone validates on the server.
+                options.ValidationGroup = "ActionPanel";
+            }
             return options;
         }
     }

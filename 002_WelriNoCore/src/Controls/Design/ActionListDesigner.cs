@@ -209,9 +209,8 @@ namespace WelriNo.Core.Controls.Design
 		/// <returns>The design-time actions</returns>
 		private IEnumerable<Action> GetDesignTimeDataSource(int minimumNrItems)
 		{
-			// Throws InvalidCastException if the resolved source does not enumerate Action
-			// items.
-			IEnumerable<Action> obj2 = (IEnumerable<Action>)((IDataSourceProvider)this).GetResolvedSelectedDataSource();
+			// A resolved source that does not enumerate Action items gets the dummy items too.
+			IEnumerable<Action> obj2 = ((IDataSourceProvider)this).GetResolvedSelectedDataSource() as IEnumerable<Action>;
 			
 			if (obj2 == null)
 			{

@@ -41,7 +41,7 @@ namespace WelriNo.Core.UI.Actions
 		{
 			get
 			{
-				return string.Format("document.open('{0}');", this.ClientHyperlink);
+				return string.Format("document.location.href = '{0}';", this.ClientHyperlink);
 			}
 		}
 	}

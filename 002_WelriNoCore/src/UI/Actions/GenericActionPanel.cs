@@ -97,6 +97,7 @@ namespace WelriNo.Core.UI.Actions
             // The child is added during Init so it takes part in view state and postback handling
             // from the start.
             this.EnsureChildControls();
+            base.OnInit(e);
         }
 
         /// <summary>

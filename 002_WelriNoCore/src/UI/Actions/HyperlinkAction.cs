@@ -56,7 +56,7 @@ namespace WelriNo.Core.UI.Actions
 			{
 				// The URI is inserted inside single quotes without escaping, so a quote in the URI
 				// ends the script string.
-				return string.Format("document.open('{0}');", _targetUri);
+				return string.Format("document.location.href = '{0}';", _targetUri);
 			}
 		}
 	}

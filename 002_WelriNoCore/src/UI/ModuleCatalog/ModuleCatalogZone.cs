@@ -215,17 +215,19 @@ namespace WelriNo.Core.UI.ModuleCatalog
 		/// </summary>
 		protected override void RaisePostBackEvent(string eventArgument)
 		{
-			// The selected zone and module come from LoadPostData. An unknown zone gives a null
-			// zone, and an unknown module throws on the cast or when reading Part. The new part is
-			// inserted at index 0 of the zone.
+			// The selected zone and module come from LoadPostData; an unknown zone or module adds
+			// nothing. The new part is inserted at index 0 of the zone.
 			if (eventArgument == ((ModuleVerb)AddVerb).ID && AddVerb.Visible && AddVerb.Enabled)
 			{
 				WebPartZoneBase zone = WebPartManager.Zones[_selectedZone];
 				
 				WebPartDescriptionCollection parts = _catalogPart.GetAvailableWebPartDescriptions();
-				ModuleCatalogPartDescription part = (ModuleCatalogPartDescription)parts[_selectedPart];
-				WebPart webPart = part.Part;
-				WebPartManager.AddWebPart(webPart, zone, 0);
+				ModuleCatalogPartDescription part = parts[_selectedPart] as ModuleCatalogPartDescription;
+				if (zone != null && part != null)
+				{
+					WebPart webPart = part.Part;
+					WebPartManager.AddWebPart(webPart, zone, 0);
+				}
 			}
 			base.RaisePostBackEvent(eventArgument);
 		}

@@ -105,9 +105,9 @@ namespace WelriNo.Core.UI.ModuleContainer
 		/// <param name="writer">The HTML writer</param>
 		public override void RenderControl(HtmlTextWriter writer)
 		{
-			// In design mode nothing is rendered, and the area's child controls are never rendered
-			// here.
-			if (!this.DesignMode)
+			// In design mode or while hidden nothing is rendered, and the area's child controls are
+			// never rendered here.
+			if (!this.DesignMode && this.Visible)
 			{
 				this.Renderer.Render(writer, this.AreaTagType);
 			}

@@ -76,7 +76,11 @@ namespace WelriNo.Core.UI.ModuleContainer
         #region WebPartManager_WebPartAdded
         private void WebPartManager_WebPartAdded(object sender, WebPartEventArgs e)
         {
-            AddContainerForWebPart(e.WebPart);
+            // As on load, a part gets a container only when a current container setting exists.
+            if (_WelriNo.CurrentContainer != null)
+            {
+                AddContainerForWebPart(e.WebPart);
+            }
         }
         #endregion
 
