@@ -76,14 +76,14 @@ namespace WelriNo.DataAccess.SqlClient
             sqlCommand.Parameters["@p_ID"].Direction = ParameterDirection.Output;
             sqlCommand.Parameters["@p_timestamp"].Direction = ParameterDirection.Output;
 
-            // The int? parent ID and Guid? security token are assigned as they are; string
-            // parameters go through ConvertNullToDBNull.
-            sqlCommand.Parameters["@p_parentID"].Value = parentID;
+            // The int? parent ID, Guid? security token and string parameters go through
+            // ConvertNullToDBNull.
+            sqlCommand.Parameters["@p_parentID"].Value = SqlDBUtils.ConvertNullToDBNull(parentID);
             sqlCommand.Parameters["@p_portalName"].Value = portalName;
             sqlCommand.Parameters["@p_title"].Value = title;
             sqlCommand.Parameters["@p_displayInMenus"].Value = displayInMenus;
             sqlCommand.Parameters["@p_hideWhenLoggedIn"].Value = hideWhenLoggedIn;
-            sqlCommand.Parameters["@p_securityToken"].Value = securityToken;
+            sqlCommand.Parameters["@p_securityToken"].Value = SqlDBUtils.ConvertNullToDBNull(securityToken);
             sqlCommand.Parameters["@p_skinName"].Value = SqlDBUtils.ConvertNullToDBNull(skinName);
             sqlCommand.Parameters["@p_containerName"].Value = SqlDBUtils.ConvertNullToDBNull(containerName);
 
@@ -117,11 +117,11 @@ namespace WelriNo.DataAccess.SqlClient
             sqlCommand.Parameters["@p_timestamp"].Direction = ParameterDirection.Output;
 
             sqlCommand.Parameters["@p_ID"].Value = pageID;
-            sqlCommand.Parameters["@p_parentID"].Value = parentID;
+            sqlCommand.Parameters["@p_parentID"].Value = SqlDBUtils.ConvertNullToDBNull(parentID);
             sqlCommand.Parameters["@p_title"].Value = title;
             sqlCommand.Parameters["@p_displayInMenus"].Value = displayInMenus;
             sqlCommand.Parameters["@p_hideWhenLoggedIn"].Value = hideWhenLoggedIn;
-            sqlCommand.Parameters["@p_securityToken"].Value = securityToken;
+            sqlCommand.Parameters["@p_securityToken"].Value = SqlDBUtils.ConvertNullToDBNull(securityToken);
             sqlCommand.Parameters["@p_skinName"].Value = SqlDBUtils.ConvertNullToDBNull(skinName);
             sqlCommand.Parameters["@p_containerName"].Value = SqlDBUtils.ConvertNullToDBNull(containerName);
             sqlCommand.Parameters["@p_oldTimestamp"].Value = SqlDBUtils.CreateTimestampFromGuid(timestamp);

@@ -82,8 +82,7 @@ namespace WelriNo.DataAccess.SqlClient
             sqlCommand.Parameters["@p_title"].Value = title;
             sqlCommand.Parameters["@p_copyright"].Value = copyright;
             sqlCommand.Parameters["@p_description"].Value = description;
-            // A null Guid? is assigned here without conversion to DBNull, unlike UpdatePortal.
-            sqlCommand.Parameters["@p_securityToken"].Value = securityToken;
+            sqlCommand.Parameters["@p_securityToken"].Value = ConvertIfNull(securityToken);
 
             SqlDBUtils.ExecuteCommand(sqlCommand);
 

@@ -18,9 +18,10 @@ namespace WelriNo.FriendlyUrls
             writer.WriteAttribute("method", Method);
             this.Attributes.Remove("method");
 
-            this.Attributes.Render(writer);
-
+            // Removed before the rest are written, so no action reaches the page.
             this.Attributes.Remove("action");
+
+            this.Attributes.Render(writer);
 
             if (ID != null) writer.WriteAttribute("id", this.ClientID);
         }

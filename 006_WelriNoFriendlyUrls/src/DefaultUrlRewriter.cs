@@ -102,7 +102,7 @@ namespace WelriNo.FriendlyUrls
             ParsePathFromStart(pathParts, builder);
 
             // if it's not a page, do not use the query string !
-            if (!string.Equals(VirtualPathUtility.GetExtension(desiredRelativePath), ".aspx"))
+            if (!string.Equals(VirtualPathUtility.GetExtension(desiredRelativePath), ".aspx", StringComparison.OrdinalIgnoreCase))
             {
                 builder.UseQueryString = false;
                 builder.UsePortalName = true;

@@ -47,6 +47,8 @@ namespace WelriNo.Modules.TextModule
             this.TextMode = TextBoxMode.MultiLine;
             this.Height = new Unit(175, UnitType.Pixel);
             this.Width = new Unit(100, UnitType.Percentage);
+            // _data is kept in control state, which is saved and loaded only once registered.
+            this.Page.RegisterRequiresControlState(this);
 
             base.OnInit(e);
         }

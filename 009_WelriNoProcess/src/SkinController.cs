@@ -39,6 +39,8 @@ namespace WelriNo.Process
 			}
 			catch (FunctionalException)
 			{
+				// The rows read before the failure are dropped, so the list is empty as promised.
+				retval.Clear();
 			}
 
 			return retval;

@@ -51,6 +51,7 @@ namespace WelriNo.Tests
 		{
 			Assert.Null(new NullableDataConverter<int>().ConvertToObjectValue(null));
 			Assert.Throws<InvalidCastException>(() => new NullableDataConverter<int>().ConvertToObjectValue("1"));
+			Assert.Null(new NullableDataConverter<int>().ConvertToColumnValue(null));
 			StringArrayDataConverter converter = new StringArrayDataConverter(',');
 			Assert.Equal(new string[] { "a", "b" }, converter.ConvertToObjectValue("a,b"));
 			Assert.Equal("a,b", converter.ConvertToColumnValue(new string[] { "a", "b" }));

@@ -1,6 +1,6 @@
 using System;
 using System.Reflection;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Configuration;
 
 namespace WelriNo.DataUtils
@@ -10,15 +10,15 @@ namespace WelriNo.DataUtils
         private static readonly string ProviderNameConfigurationSetting = "ProviderName";
         /// <summary>
         /// Maps the built type name to the resolved Type. A name that cannot be found is cached as
-        /// null and never looked up again.
+        /// null and never looked up again. Safe to read while another thread adds to it.
         /// </summary>
-        private static Dictionary<string, Type> _providerCache = null;
+        private static ConcurrentDictionary<string, Type> _providerCache = null;
         private static string _providerTypeString = null;
         private static ConnectionStringSettings _connectionString = null;
 
         static DataAccessFactory()
         {
-            _providerCache = new Dictionary<string, Type>();
+            _providerCache = new ConcurrentDictionary<string, Type>();
             // The ProviderName setting picks the namespace segment of the provider type and also
             // the name of the connection string.
             _providerTypeString = ConfigurationManager.AppSettings[ProviderNameConfigurationSetting];
@@ -31,7 +31,7 @@ namespace WelriNo.DataUtils
             IDataAccessProvider provider = null;
 
             // Double-checked lock: the first check avoids locking on cache hits, and the second
-            // stops two threads from both adding the same key, which would throw.
+            // stops two threads from both looking up the same key.
             if (!_providerCache.ContainsKey(typeString))
             {
                 lock (_providerCache)
@@ -58,13 +58,12 @@ namespace WelriNo.DataUtils
                             }
                         }
 
-                        _providerCache.Add(typeString, providerType);
+                        _providerCache.TryAdd(typeString, providerType);
                     }
                 }
             }
 
-            // This read takes no lock, and a null cached type makes Activator.CreateInstance
-            // throw.
+            // A null cached type makes Activator.CreateInstance throw.
             Type outputType = _providerCache[typeString];
             provider = CreateProvider(outputType);
 

@@ -18,14 +18,13 @@ namespace WelriNo.DataUtils
 
         public object ConvertToColumnValue(object objectValue)
         {
-            // A null value passes this check as null, and the unboxing below then throws
-            // NullReferenceException.
-            if (!(objectValue is T?))
+            // A null value is written as null; any value other than a T throws.
+            if (objectValue != null && !(objectValue is T?))
             {
                 throw new ArgumentException();
             }
 
-            return (T)objectValue;
+            return (T?)objectValue;
         }
 
         #endregion
