@@ -410,7 +410,7 @@ namespace WelriNo.Core.UI.ModuleContainer
 					   !WebPartManager.DisplayMode.AllowPageDesign ||
 					   (sourceZone == null) ||
 					   !sourceZone.AllowLayoutChange ||
-					   (!part.AllowZoneChange && sourceZone != (WebPartZoneBase)this))
+					   (!part.AllowZoneChange && sourceZone != this))
 					{
 						return;
 					}
