@@ -323,9 +323,7 @@ namespace WelriNo.Core.UI.ModuleContainer
 			// Only parts that exist and are still open are acted on. Each action also needs its
 			// verb to be visible and enabled, except restore, which is never checked against
 			// RestoreVerb.
-			WebPartCollection parts = WebPartManager.WebParts;
-
-			WebPart part = parts[partID];
+			WebPart part = WebPartManager.WebParts[partID];
 
 			if ((part != null) && !part.IsClosed)
 			{
