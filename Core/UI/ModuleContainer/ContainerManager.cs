@@ -116,9 +116,7 @@ namespace WelriNo.Core.UI.ModuleContainer
         #region WebPartManager_PreRender
         private void WebPartManager_PreRender(object sender, EventArgs e)
         {
-            Dictionary<string, Container> containers = this.Containers;
-
-            foreach (KeyValuePair<string, Container> pair in containers)
+            foreach (KeyValuePair<string, Container> pair in Containers)
             {
                 WebPart part = ((WebPartManager)sender).WebParts[pair.Key];
 
