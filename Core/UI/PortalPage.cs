@@ -67,7 +67,7 @@ namespace WelriNo.Core.UI
 		{
 			get
 			{
-				return ((PortalPage)this).Skin.Portal.ContainerManager;
+				return Skin.Portal.ContainerManager;
 			}
 		}
 
