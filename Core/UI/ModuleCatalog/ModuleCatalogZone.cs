@@ -217,7 +217,7 @@ namespace WelriNo.Core.UI.ModuleCatalog
 		{
 			// The selected zone and module come from LoadPostData; an unknown zone or module adds
 			// nothing. The new part is inserted at index 0 of the zone.
-			if (eventArgument == ((ModuleVerb)AddVerb).ID && AddVerb.Visible && AddVerb.Enabled)
+			if (eventArgument == AddVerb.ID && AddVerb.Visible && AddVerb.Enabled)
 			{
 				WebPartZoneBase zone = WebPartManager.Zones[_selectedZone];
 				
