@@ -225,8 +225,7 @@ namespace WelriNo.Core.UI.ModuleCatalog
 				ModuleCatalogPartDescription part = parts[_selectedPart] as ModuleCatalogPartDescription;
 				if (zone != null && part != null)
 				{
-					WebPart webPart = part.Part;
-					WebPartManager.AddWebPart(webPart, zone, 0);
+					WebPartManager.AddWebPart(part.Part, zone, 0);
 				}
 			}
 			base.RaisePostBackEvent(eventArgument);
