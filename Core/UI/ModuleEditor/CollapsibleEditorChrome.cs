@@ -71,8 +71,7 @@ namespace WelriNo.Core.UI.ModuleEditor
                 Style partTitleStyle = new Style();
                 partTitleStyle.CopyFrom(titleStyle);
 
-                Style labelPartTitleStyle = partTitleStyle;
-                labelPartTitleStyle.AddAttributesToRender(writer, Zone);
+                partTitleStyle.AddAttributesToRender(writer, Zone);
 
                 String description = editorPart.Description;
 
