@@ -143,13 +143,13 @@ namespace WelriNo.Core.UI
 			{
 				Login login = new Login();
 				login.ID = "LoginModule";
-				Control c = Skin.LoginControlZone;
+				Control loginZone = Skin.LoginControlZone;
 				// Falls back to the left zone when the skin defines no dedicated login zone.
-				if (c == null)
+				if (loginZone == null)
 				{
-					c = Skin.LeftZone;
+					loginZone = Skin.LeftZone;
 				}
-				c.Controls.Add(login);
+				loginZone.Controls.Add(login);
 			}
 
 			//Add event handlers
