@@ -256,8 +256,7 @@ namespace WelriNo.Core.UI
 			{
 				// The filter is a list of role names separated by semicolons. Matching any one
 				// role is enough, and the names are not trimmed.
-				string[] arr = e.AuthorizationFilter.Split(';');
-				foreach (string role in arr)
+				foreach (string role in e.AuthorizationFilter.Split(';'))
 				{
 					if (Roles.IsUserInRole(role))
 					{
