@@ -33,13 +33,13 @@ namespace WelriNo.Core.Controls.Design
 		{
 			get
 			{
-				string str = String.Empty;
+				string dataSource = String.Empty;
 				DataBinding expr = DataBindings["DataSource"];
 				if (expr != null)
 				{
-					str = expr.Expression;
+					dataSource = expr.Expression;
 				}
-				return str;
+				return dataSource;
 			}
 			set
 			{
@@ -188,15 +188,15 @@ namespace WelriNo.Core.Controls.Design
 		/// </returns>
 		object IDataSourceProvider.GetSelectedDataSource()
 		{
-			object obj2 = null;
+			object selectedDataSource = null;
 
 			DataBinding expr = DataBindings["DataSource"];
 			if (expr != null)
 			{
-				obj2 = DesignTimeData.GetSelectedDataSource(base.Component, expr.Expression);
+				selectedDataSource = DesignTimeData.GetSelectedDataSource(base.Component, expr.Expression);
 			}
 
-			return obj2;
+			return selectedDataSource;
 		}
 		#endregion IDataSourceProvider Implementations
 		#region Private Methods
@@ -210,9 +210,9 @@ namespace WelriNo.Core.Controls.Design
 		private IEnumerable<Action> GetDesignTimeDataSource(int minimumNrItems)
 		{
 			// A resolved source that does not enumerate Action items gets the dummy items too.
-			IEnumerable<Action> obj2 = ((IDataSourceProvider)this).GetResolvedSelectedDataSource() as IEnumerable<Action>;
+			IEnumerable<Action> dataSource = ((IDataSourceProvider)this).GetResolvedSelectedDataSource() as IEnumerable<Action>;
 			
-			if (obj2 == null)
+			if (dataSource == null)
 			{
 				_designTimeActionItems = new List<Action>();
 				for (int i = 0; i < minimumNrItems; i++)
@@ -220,9 +220,9 @@ namespace WelriNo.Core.Controls.Design
 					_designTimeActionItems.Add(new ClientScriptAction(Guid.Empty, "Verb " + i, ActionScope.Page, null));
 				}
 
-				obj2 = _designTimeActionItems;
+				dataSource = _designTimeActionItems;
 			}
-			return obj2;
+			return dataSource;
 		}
 		#endregion Private Methods
 	}
