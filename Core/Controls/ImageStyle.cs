@@ -230,19 +230,16 @@ namespace WelriNo.Core.Controls
             // browser default applies.
             if (SetFields[_widthFieldBitIndex])
             {
-                Unit width = Width;
-                writer.AddAttribute(HtmlTextWriterAttribute.Width, width.ToString(CultureInfo.InvariantCulture));
+                writer.AddAttribute(HtmlTextWriterAttribute.Width, Width.ToString(CultureInfo.InvariantCulture));
             };
             if (SetFields[_heightFieldBitIndex])
             {
-                Unit height = Height;
-                writer.AddAttribute(HtmlTextWriterAttribute.Height, height.ToString(CultureInfo.InvariantCulture));
+                writer.AddAttribute(HtmlTextWriterAttribute.Height, Height.ToString(CultureInfo.InvariantCulture));
             };
             if (SetFields[_imageAlignFieldBitIndex] && Align != ImageAlign.NotSet)
             {
-                ImageAlign align = Align;
                 // The alignment is written by its enum name.
-                writer.AddAttribute(HtmlTextWriterAttribute.Align, align.ToString());
+                writer.AddAttribute(HtmlTextWriterAttribute.Align, Align.ToString());
             };
         }
 
