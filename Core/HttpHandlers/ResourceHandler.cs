@@ -39,7 +39,7 @@ namespace WelriNo.Core.HttpHandlers
 
 			if (id != Guid.Empty)
 			{
-				FileResource resource = ResourceManager.GetFileResource(new Guid(resID));
+				FileResource resource = ResourceManager.GetFileResource(id);
 
 				context.Response.ContentType = resource.MimeType;
 
