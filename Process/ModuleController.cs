@@ -28,8 +28,7 @@ namespace WelriNo.Process
 
 		private static ModuleSettings CreateModuleSettingsInternal(IDataReader reader)
 		{
-			ModuleSettings module = (ModuleSettings) ObjectFactory.CreateFilledObject(typeof (ModuleSettings), reader, ControllerUtils.ModuleDefinitionProvider.ConstructorMap);
-			return module;
+			return (ModuleSettings) ObjectFactory.CreateFilledObject(typeof (ModuleSettings), reader, ControllerUtils.ModuleDefinitionProvider.ConstructorMap);
 		}
 	}
 }
