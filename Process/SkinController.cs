@@ -137,8 +137,7 @@ namespace WelriNo.Process
 
 			if (initializeReferences)
 			{
-				ContainerSettings container = ContainerController.GetContainerBySkin(skin);
-				skin.Container = container;
+				skin.Container = ContainerController.GetContainerBySkin(skin);
 			}
 
 			return skin;
