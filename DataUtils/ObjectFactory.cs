@@ -49,11 +49,9 @@ namespace WelriNo.DataUtils
             // The timestamp always goes last, after all mapped columns.
             objectConstructorParams.Add(guidTimestamp);
 
-            BusinessObject outputObject = (BusinessObject)Activator.CreateInstance(
+            return (BusinessObject)Activator.CreateInstance(
                 objectType,
                 objectConstructorParams.ToArray());
-
-            return outputObject;                
         }
     }
 }
