@@ -150,14 +150,14 @@ namespace WelriNo.FriendlyUrls
             // values prints them comma-joined.
             if (_useQueryString && QueryString.Count > 0)
             {
-                NameValueCollection nameValueCollection = QueryString;
-                string key = nameValueCollection.GetKey(0);
-                sb.AppendFormat("?{0}={1}", key, nameValueCollection[key]);
+                NameValueCollection queryString = QueryString;
+                string key = queryString.GetKey(0);
+                sb.AppendFormat("?{0}={1}", key, queryString[key]);
 
-                for (int i = 1; i < nameValueCollection.Count; ++i)
+                for (int i = 1; i < queryString.Count; ++i)
                 {
-                    key = nameValueCollection.GetKey(i);
-                    sb.AppendFormat("&{0}={1}", key, nameValueCollection[key]);
+                    key = queryString.GetKey(i);
+                    sb.AppendFormat("&{0}={1}", key, queryString[key]);
                 }
             }
 
