@@ -46,11 +46,11 @@ namespace WelriNo.Modules.AnnouncementsModule
             cell.Width = new Unit(100, System.Web.UI.WebControls.UnitType.Percentage);
             row.Cells.Add(cell);
             table.Rows.Add(row);
-            TableRow argRow = new TableRow();
-            TableCell storeCell = new TableCell();
-            storeCell.Width = new Unit(100, System.Web.UI.WebControls.UnitType.Percentage);
-            argRow.Cells.Add(storeCell);
-            table.Rows.Add(argRow);
+            TableRow textRow = new TableRow();
+            TableCell textCell = new TableCell();
+            textCell.Width = new Unit(100, System.Web.UI.WebControls.UnitType.Percentage);
+            textRow.Cells.Add(textCell);
+            table.Rows.Add(textRow);
             Label titleLabel = new Label();
             titleLabel.Text = "Title: "; 
             cell.Controls.Add(titleLabel);
@@ -60,15 +60,15 @@ namespace WelriNo.Modules.AnnouncementsModule
             cell.Controls.Add(_titleField);
             Label textLabel = new Label();
             textLabel.Text = "Announcement text:";
-            storeCell.Controls.Add(textLabel);
-            storeCell.Controls.Add(new LiteralControl("<br/>"));
+            textCell.Controls.Add(textLabel);
+            textCell.Controls.Add(new LiteralControl("<br/>"));
 
             _textField = new TextBox();
             _textField.ID = "_textField";
             _textField.TextMode = TextBoxMode.MultiLine;
             _textField.Width = new Unit(100, System.Web.UI.WebControls.UnitType.Percentage);
             _textField.Height = new Unit(175, UnitType.Pixel);
-            storeCell.Controls.Add(_textField);
+            textCell.Controls.Add(_textField);
 
             Controls.Add(table);
 
