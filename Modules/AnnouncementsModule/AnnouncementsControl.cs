@@ -235,15 +235,15 @@ namespace WelriNo.Modules.AnnouncementsModule
         {
             if (!Page.IsPostBack)
             {
-                AnnouncementDataAccessProvider ar = DataAccessFactory.CreateProvider<AnnouncementDataAccessProvider>();
+                AnnouncementDataAccessProvider provider = DataAccessFactory.CreateProvider<AnnouncementDataAccessProvider>();
                 List<Announcement> list = new List<Announcement>();
-                using (IDataReader reader = ar.GetAnnouncements(ID))
+                using (IDataReader reader = provider.GetAnnouncements(ID))
                 {
                     while (reader.Read())
                     {
                         // Each row becomes an Announcement through the provider's column map, in
                         // the constructor's argument order.
-                        list.Add((Announcement)ObjectFactory.CreateFilledObject(typeof(Announcement), reader, ar.ConstructorMap));
+                        list.Add((Announcement)ObjectFactory.CreateFilledObject(typeof(Announcement), reader, provider.ConstructorMap));
                     }
                 }
                 DataSource = list;
