@@ -197,17 +197,17 @@ namespace WelriNo.Modules.AnnouncementsModule
 
             private void selectButton_DataBinding(object sender, EventArgs e)
             {
-                LinkButton targetLabel = (LinkButton)sender;
-                DateTime pDate = (DateTime)DataBinder.Eval(((DataListItem)targetLabel.NamingContainer).DataItem, "Date");
+                LinkButton targetButton = (LinkButton)sender;
+                DateTime pDate = (DateTime)DataBinder.Eval(((DataListItem)targetButton.NamingContainer).DataItem, "Date");
                 // An invalid custom format string falls back to the short date rather than failing
                 // the page. A null format gives the general date and time form.
                 try
                 {
-                    targetLabel.Text = HttpUtility.HtmlEncode(pDate.ToString(_control.Settings.DateFormat));
+                    targetButton.Text = HttpUtility.HtmlEncode(pDate.ToString(_control.Settings.DateFormat));
                 }
                 catch (FormatException)
                 {
-                    targetLabel.Text = pDate.ToShortDateString();
+                    targetButton.Text = pDate.ToShortDateString();
                 }
             } 
 
