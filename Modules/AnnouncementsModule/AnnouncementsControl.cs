@@ -220,9 +220,9 @@ namespace WelriNo.Modules.AnnouncementsModule
 
         public System.Web.UI.WebControls.WebParts.EditorPartCollection CreateEditorParts()
         {
-            AnnouncementEditorPart parts = new AnnouncementEditorPart();
-            parts.ID = "AnnouncementsEditor";
-            return new System.Web.UI.WebControls.WebParts.EditorPartCollection(new System.Web.UI.WebControls.WebParts.EditorPart[] { parts });
+            AnnouncementEditorPart editorPart = new AnnouncementEditorPart();
+            editorPart.ID = "AnnouncementsEditor";
+            return new System.Web.UI.WebControls.WebParts.EditorPartCollection(new System.Web.UI.WebControls.WebParts.EditorPart[] { editorPart });
         }
 
         #endregion
