@@ -31,7 +31,7 @@ namespace WelriNo.Core.Security
 
         #region Private static fields
 
-        private static readonly string AdministrorRoleConfigurationKey 
+        private static readonly string AdministratorRoleConfigurationKey 
                                                         = "AdministratorRoleName";
 
         private static SecurityProvider _provider = null;
@@ -59,7 +59,7 @@ namespace WelriNo.Core.Security
             _initialized = false;
             _lockObject = new object();
 
-            AdministratorRoleName = ConfigurationManager.AppSettings[AdministrorRoleConfigurationKey];
+            AdministratorRoleName = ConfigurationManager.AppSettings[AdministratorRoleConfigurationKey];
 
             if (string.IsNullOrEmpty(AdministratorRoleName))
             {
